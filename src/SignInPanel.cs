@@ -4,6 +4,7 @@ using System.Text;
 using TJSDK;
 using UnityEngine;
 using UnityEngine.UI;
+using TJ.DevKit;
 
 /// <summary>
 /// Seven-day sign-in. SignDay counts all sign-ins ever made and only grows, so missed days do not

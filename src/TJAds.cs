@@ -43,6 +43,12 @@ public static class TJAds
 		public string id = null;
 		public bool extraAd = true;
 		public bool template = true;
+
+		public Param On(TJ.DevKit.EventType type, Action action)
+		{
+			cbi.Add(type, action);
+			return this;
+		}
 	}
 
 	public class Api : KBI<Api>
@@ -213,7 +219,7 @@ public static class TJAds
 			// Keep the caller's callbacks so each fallback starts from them and not from callbacks
 			// added for an earlier network.
 			var callback=param.cbi.Clone();
-			param.cbi.Add(VELMENEX.DevKit.EventType.曝光,()=>{
+			param.cbi.Add(TJ.DevKit.EventType.曝光,()=>{
 				var c=r.ads.AdsCounter(type);
 				// A negative step adds 999, which pushes a zero-weight network to the back after
 				// it shows.
@@ -222,7 +228,7 @@ public static class TJAds
 			});
 			// If this network has no ad, restore the callbacks and try the next ready one; when
 			// none is left the caller's no-ad event runs.
-			param.cbi.Set(VELMENEX.DevKit.EventType.没有广告, () =>
+			param.cbi.Set(TJ.DevKit.EventType.没有广告, () =>
 			{
 				param.cbi=callback;
 				QueueShowAd(readies, param, type);
@@ -238,7 +244,7 @@ public static class TJAds
 		else
 		{
 			Debug.LogWarning(type + " no ads");
-			param.cbi.Run(VELMENEX.DevKit.EventType.没有广告);
+			param.cbi.Run(TJ.DevKit.EventType.没有广告);
 		}
 	}
 	private static Api lastBannerApi;
@@ -340,20 +346,20 @@ public static class TJAds
 				// have all failed in that order.
 				var callback=param.cbi.Clone();
 				if(param.extraAd){
-					param.cbi.Add(VELMENEX.DevKit.EventType.关闭, () =>
+					param.cbi.Add(TJ.DevKit.EventType.关闭, () =>
 					{
 						// With extraAd, closing the reward ad triggers an interstitial ad, which
 						// ShowAds skips when freeAd is false.
 						ShowNormal(new Param());
 					});
 				}
-				param.cbi.Set(VELMENEX.DevKit.EventType.没有广告, () =>
+				param.cbi.Set(TJ.DevKit.EventType.没有广告, () =>
 				{
-					param.cbi.Set(VELMENEX.DevKit.EventType.没有广告, () =>
+					param.cbi.Set(TJ.DevKit.EventType.没有广告, () =>
 					{
-						param.cbi.Set(VELMENEX.DevKit.EventType.没有广告, () =>
+						param.cbi.Set(TJ.DevKit.EventType.没有广告, () =>
 						{
-							callback.Run(VELMENEX.DevKit.EventType.没有广告);
+							callback.Run(TJ.DevKit.EventType.没有广告);
 						});
 						ShowAds(param, Type.reward3);
 					});
@@ -363,7 +369,7 @@ public static class TJAds
 				break;
 			default:
 				// Other platforms grant the reward at once.
-				param.cbi.Run(VELMENEX.DevKit.EventType.发放奖励);
+				param.cbi.Run(TJ.DevKit.EventType.发放奖励);
                 break;
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using TJ.DevKit;
 
 public class TaskManage : MonoBehaviour
 {
@@ -181,14 +182,14 @@ public class TaskManage : MonoBehaviour
 					case RuntimePlatform.Android:
 						TJAds.Param param = new TJAds.Param();
 						// Gold is paid only when the ad network reports the reward event.
-						param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+						param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
 						{
 							GameManager.Gold += GetRward(index);
 							PlayTask.GetTaskReward(index);
 							UpdataLastTaskTime ();
 							CheckTaskState();
 						});
-						param.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+						param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
 						{
 							TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
 						});
