@@ -16,6 +16,7 @@ public class ReviveScene : SceneCtrl
     {
         AdReviveBtn.gameObject.SetActive(false);
         ReadTime = 9.9f;
+        HasWatchAd = false;
         NoObj.transform.DOKill();
         NoObj.transform.localScale = Vector3.zero;
         if (TJApp.channel.Equals("huawei") || TJApp.channel.Equals("vivo"))

@@ -171,7 +171,7 @@ namespace Host
                 Console.WriteLine("  text " + t.name + ": " + text.text);
             }
             var mesh = t.GetComponent<TextMesh>();
-            if (mesh != null)
+            if (mesh != null && !string.IsNullOrEmpty(mesh.text))
             {
                 Console.WriteLine("  text " + t.name + ": " + mesh.text);
             }
