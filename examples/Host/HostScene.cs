@@ -219,16 +219,12 @@ namespace Host
             var select = Panel<SelectLevelScene>(canvas, "SelectLevelPanel");
             select.LockImage = new Sprite { name = "Lock" };
             select.UnLockImage = new Sprite { name = "UnLock" };
-            select.LevelItemFatherGameObject = Child(select.gameObject, "LevelItems").transform;
-            for (int i = 0; i < 45; i++)
+            select.LevelItemFatherGameObject = Items(select.gameObject, "Level", (item, i, name) =>
             {
-                var item = Child(select.LevelItemFatherGameObject.gameObject, "Level" + (i + 1));
-                Child(item, "Level" + (i + 1) + "Open");
-                item.AddComponent<Image>();
                 var click = item.AddComponent<LevelItemClick>();
                 click.LevelItemIndex = i;
-                click.LevelItemNameText = Label(item, "Level" + (i + 1) + "Name");
-            }
+                click.LevelItemNameText = name;
+            });
             return select;
         }
 
@@ -237,17 +233,30 @@ namespace Host
             var select = Panel<SelectCrazyScene>(canvas, "SelectCrazyPanel");
             select.LockImage = new Sprite { name = "Lock" };
             select.UnLockImage = new Sprite { name = "UnLock" };
-            select.LevelItemFatherGameObject = Child(select.gameObject, "CrazyItems").transform;
-            for (int i = 0; i < 45; i++)
+            select.LevelItemFatherGameObject = Items(select.gameObject, "Crazy", (item, i, name) =>
             {
-                var item = Child(select.LevelItemFatherGameObject.gameObject, "Crazy" + (i + 1));
-                Child(item, "Crazy" + (i + 1) + "Open");
-                item.AddComponent<Image>();
                 var click = item.AddComponent<CrazyItemClick>();
                 click.LevelItemIndex = i;
-                click.LevelItemNameText = Label(item, "Crazy" + (i + 1) + "Name");
-            }
+                click.LevelItemNameText = name;
+            });
             return select;
+        }
+
+        /// <summary>
+        /// One item for each row of LevelsConfig's table: PREFIX1..PREFIX45, each with its open mark
+        /// first, an Image and a name label.
+        /// </summary>
+        static Transform Items(GameObject panel, string prefix, System.Action<GameObject, int, Text> add)
+        {
+            var father = Child(panel, prefix + "Items");
+            for (int i = 0; i < 45; i++)
+            {
+                var item = Child(father, prefix + (i + 1));
+                Child(item, prefix + (i + 1) + "Open");
+                item.AddComponent<Image>();
+                add(item, i, Label(item, prefix + (i + 1) + "Name"));
+            }
+            return father.transform;
         }
 
         static void World()
