@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -161,7 +160,7 @@ namespace UnityEngine
         // Copies the tree with its components and their fields; references inside the tree point at the copy.
         internal static Object Instantiate(Object original, Transform parent)
         {
-            var src = original as GameObject ?? ((Component)original).gameObject;
+            var src = (GameObject)original;
             var map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
             var copy = CopyTree(src, map);
             foreach (var pair in map)
@@ -202,7 +201,6 @@ namespace UnityEngine
         static object Remap(object v, Dictionary<object, Object> map)
         {
             if (v is Object o && map.TryGetValue(o, out var copy)) return copy;
-            if (v is UnityEvent e) return e.Copy();
             if (v is Array a && (typeof(GameObject).IsAssignableFrom(a.GetType().GetElementType())
                                  || typeof(Component).IsAssignableFrom(a.GetType().GetElementType())))
             {

@@ -44,14 +44,6 @@ namespace UnityEngine.Events
         {
             foreach (var call in calls.ToArray()) call();
         }
-
-        // Instantiate gives each copied component its own event, with the same listeners.
-        internal UnityEvent Copy()
-        {
-            var copy = (UnityEvent)MemberwiseClone();
-            copy.calls = new List<UnityAction>(calls);
-            return copy;
-        }
     }
 }
 
