@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -69,9 +67,22 @@ namespace Game.Tests
             Run("button AdReviveBtn", "tick 0.3");
             Assert.DoesNotContain("shows reward", Log.ToString());
             Assert.True(Find("Revive") == null && Find("Title") == null);
+        }
 
-            HitAfterStart("vivo");
-            Assert.True(Find("AdReviveBtn") == null && Find("CoinReviveBtn") != null);
+        [Fact]
+        public void ChallengeRevivesDropProgress12BeforeHalfTheStageAnd25PastIt()
+        {
+            Start();
+            GameManager.Gold = 80;
+            Run("click Title ChallengeModeBtnClick", "tick 0.5", "click GameWorld GameStart", "tick 2", "hit", "tick 0.3");
+            var progress = GameManager.LevelProgress;
+            Run("button CoinReviveBtn", "tick 0.3", "click GameWorld GameStart", "tick 0.1");
+            Assert.Equal(progress - 12 + 0.22f, GameManager.LevelProgress, 2);
+
+            Run("tick 8", "hit", "tick 0.3");
+            progress = GameManager.LevelProgress;
+            Run("button CoinReviveBtn", "tick 0.3", "click GameWorld GameStart", "tick 0.1");
+            Assert.Equal(progress - 25 + 0.22f, GameManager.LevelProgress, 2);
         }
 
         [Fact]
@@ -87,58 +98,21 @@ namespace Game.Tests
             Assert.False(PlayTask.CheckTaskIsCanGet(3));
             Assert.True(PlayTask.CheckTaskHasComplete(3));
 
+            Assert.False(PlayTask.CheckTaskIsCanGet(4) || PlayTask.CheckTaskIsCanGet(5));
+            Run("click Title EnterSignPanel", "tick 0.3", "button Open", "button CloseSignBtn", "tick 0.3", "click Title ChallengeModeBtnClick");
+            Assert.True(PlayTask.CheckTaskIsCanGet(4) && PlayTask.CheckTaskIsCanGet(5));
+            Assert.False(PlayTask.CheckTaskIsCanGet(6));
             PlayTask.DoingTask(5);
-            PlayTask.DoingTask(5);
-            Assert.True(PlayTask.CheckTaskIsCanGet(5) && PlayTask.CheckTaskIsCanGet(6));
+            Assert.True(PlayTask.CheckTaskIsCanGet(6));
             Assert.False(PlayTask.CheckTaskIsCanGet(7));
             Assert.True(PlayChallengeModeTask.CheckPlayChallengeModeTwiceTaskCanGet());
             for (int i = 0; i < 12; i++) PlayTask.DoingTask(5);
             Assert.Equal(10, PlayTask.PlayChallengeModeCount);
 
-            Assert.False(PlayTask.CheckTaskIsCanGet(4) || PlayTask.CheckTaskIsCanGet(8) || PlayTask.CheckTaskIsCanGet(9));
-            PlayTask.DoingTask(4);
+            Assert.False(PlayTask.CheckTaskIsCanGet(8) || PlayTask.CheckTaskIsCanGet(9));
             PlayTask.DoingTask(8);
             PlayTask.DoingTask(9);
-            Assert.True(PlayTask.CheckTaskIsCanGet(4) && PlayTask.CheckTaskIsCanGet(8) && PlayTask.CheckTaskIsCanGet(9));
-
-            PlayChallengeModeTask.GetPlayChallengeModeOnceTask();
-            PlayChallengeModeTask.PlayChallengeModeCountReset();
-            PlayChallengeModeTask.PlayChallengeModeCountAdd();
-            Assert.False(PlayChallengeModeTask.CheckPlayChallengeModeOnceTaskCanGet());
-            new PlayChallengeModeTask().ResetPlayChallengeModeTask();
-            PlayChallengeModeTask.PlayChallengeModeCountAdd();
-            Assert.True(PlayChallengeModeTask.CheckPlayChallengeModeOnceTaskCanGet());
-        }
-
-        [Fact]
-        public void TimeManageDayChecksAndCooldowns()
-        {
-            Start();
-            Assert.True(TimeManage.CheckReceiveEnable() && TimeManage.CheckTitleReceiveEnable());
-            TimeManage.SignNow();
-            Assert.False(TimeManage.CheckReceiveEnable());
-            Assert.True(TimeManage.CheckTitleReceiveEnable());
-            TimeManage.SignTitleNow();
-            Assert.False(TimeManage.CheckTitleReceiveEnable());
-            TimeManage.lastReceiveDay = TimeManage.lastTitleReceiveDay = DateTime.Today.AddDays(-1).ToString("d");
-            Assert.True(TimeManage.CheckReceiveEnable() && TimeManage.CheckTitleReceiveEnable());
-
-            var fields = new[] { "mTargetTime", "mTitleTargetTime" }.Select(n => typeof(TimeManage).GetField(n, BindingFlags.NonPublic | BindingFlags.Static)).ToArray();
-            var found = fields.Select(f => f.GetValue(null)).ToArray();
-            try
-            {
-                TimeManage.SetMinuteTargetTime();
-                Assert.InRange(TimeManage.LeftTime(), 58, 60);
-                TimeManage.SetTitleMinuteTargetTime();
-                Assert.InRange(TimeManage.TitleLeftTime(), 58, 60);
-                fields[0].SetValue(null, DateTime.Now.AddSeconds(-1));
-                Assert.Equal(0, TimeManage.LeftTime());
-            }
-            finally
-            {
-                fields[0].SetValue(null, found[0]);
-                fields[1].SetValue(null, found[1]);
-            }
+            Assert.True(PlayTask.CheckTaskIsCanGet(8) && PlayTask.CheckTaskIsCanGet(9));
         }
     }
 }

@@ -67,6 +67,7 @@ namespace Game.Tests
             Run("tick 10");
 
             Assert.Matches(new Regex("Stage12.*Stage31.*Stage16.*Stage36.*ParticleSystem.Play Flower", Lines), Log.ToString());
+            Assert.Single(Regex.Matches(Log.ToString(), "ParticleSystem.Play Flower"));
             Assert.True(GameManager.LevelProgress > 100);
             Assert.True(Find("ChallengePassLevelPanel") != null && Find("ChallengePassAllLevelPanel") == null);
 
@@ -121,6 +122,13 @@ namespace Game.Tests
             new PlayChallengeModeTask().GetPlayChallengeModeThreeTimeTask();
             Assert.True(PlayChallengeModeTask.CheckPlayChallengeModeThreeTimeTaskHasComplete());
             Assert.False(PlayChallengeModeTask.CheckPlayChallengeModeOnceTaskCanGet() || PlayChallengeModeTask.CheckPlayChallengeModeTwiceTaskCanGet() || PlayChallengeModeTask.CheckPlayChallengeModeThreeTimeTaskCanGet());
+
+            PlayChallengeModeTask.PlayChallengeModeCountReset();
+            PlayChallengeModeTask.PlayChallengeModeCountAdd();
+            Assert.False(PlayChallengeModeTask.CheckPlayChallengeModeOnceTaskCanGet());
+            new PlayChallengeModeTask().ResetPlayChallengeModeTask();
+            PlayChallengeModeTask.PlayChallengeModeCountAdd();
+            Assert.True(PlayChallengeModeTask.CheckPlayChallengeModeOnceTaskCanGet());
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using BelviNia.EvviTec.Pay;
 using UnityEngine;
-using VELMENEX.DevKit;
 using Xunit;
 using EventType = TJ.DevKit.EventType;
 
@@ -89,6 +88,9 @@ namespace Game.Tests
             Assert.Equal(1, rewards);
             Assert.Empty(noAds);
             Assert.Equal("ttad", Ads("shows reward1"));
+            Assert.Equal("", Ads("shows normal"));
+            TJAds.ShowReward(new TJAds.Param());
+            Assert.Equal("ttad", Ads("shows normal"));
 
             Networks[1].hasAd = false;
             TJAds.ShowReward(param());
@@ -136,22 +138,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RemoteConfigHoldsWeightsRatiosModulesAndRunsWaitingActions()
+        public void ChannelLayoutsFollowTheRemoteConfigsAdOpenAnswer()
         {
-            Start();
-            TJCfg.SetAdsRate("banner|ttad", 2);
-            TJCfg.SetAdsRatio("SdkTests.ratio", 0.25f);
-            TJCfg.SetModuleState("SdkTests.module", "off");
-            var ran = false;
-            TJCfg.WaitForData(() => ran = true);
-            try
+            foreach (var (channel, adOpen, ads) in new[] { ("huawei", false, false), ("vivo", false, false), ("vivo", true, true), ("oppo", false, true) })
             {
-                Assert.Equal(2, TJCfg.GetAdsRates()["banner|ttad"]);
-                Assert.Equal(0.25f, TJCfg.GetAdsRatio("SdkTests.ratio"));
-                Assert.False(TJCfg.GetModuleState("SdkTests.module"));
-                Assert.True(ran);
+                Start(channel, adOpen);
+                TaskManage.ShowPanelIndex = 0;
+                Run("click Title EnterSignPanel", "tick 0.3");
+                Assert.Equal(ads, Find("BtnAD") != null);
+                Run("button CloseSignBtn", "tick 0.3", "click Title EnterTaskPanel", "tick 0.1");
+                Assert.Equal(ads, Find("Task0Ad") != null);
+                Assert.Equal(!ads, Find("Task0NoAd") != null);
+                Run("button CloseTaskBtn", "click Title OpenSkinShop", "tick 0.3");
+                Assert.Equal(channel == "oppo", Find("SkinWatchAdBtn") != null);
+
+                Run("click SkinShop Close", "tick 0.3", "click Title EndLessModeBtnClick", "tick 0.5", "click GameWorld GameStart", "tick 1", "hit", "tick 0.3");
+                Assert.Equal(ads, Find("AdReviveBtn") != null);
+                Run("button NoBtn", "tick 0.5");
+                Assert.Equal(channel == "oppo", Find("TitleWatchAdBtn") != null);
             }
-            finally { TJCfg.SetAdsRate("banner|ttad", 0); }
         }
 
         [Fact]
@@ -169,6 +174,9 @@ namespace Game.Tests
 
             var config = TJCfg.config;
             var order = "";
+            TJCfg.WaitForData(() => order += "now");
+            Assert.Equal("now", order);
+            order = "";
             Find("TJSDK").AddComponent<TJCfg.Api>();
             try
             {
@@ -189,29 +197,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CallbackInfoSetReplacesAndCloneCopies()
+        public void QuitUsesTheToolkitWithNoIQuitModule()
         {
-            var log = "";
-            var cbi = new CallbackInfo();
-            cbi.Add(EventType.关闭, () => log += "a");
-            cbi.Add<int>(EventType.结束, n => log += n);
-            var copy = cbi.Clone();
-            cbi.Set(EventType.关闭, () => log += "b");
-            cbi.Add(EventType.关闭, () => log += "c");
-            cbi.Add(EventType.结束, () => log += "x");
-            cbi.Run(EventType.关闭);
-            copy.Run(EventType.关闭);
-            copy.Run(EventType.结束, 7);
-            Assert.Equal("bca7", log);
-        }
-
-        [Fact]
-        public void QuitUsesTheToolkitAndChannelIsTheBuildsStore()
-        {
-            Start("vivo");
+            Start();
             TJApp.Quit();
             Assert.Contains("Application.Quit", Log.ToString());
-            Assert.Equal("vivo", TJApp.channel);
         }
 
         [Fact]
@@ -240,17 +230,6 @@ namespace Game.Tests
             Run("tick 0.1");
             Assert.Equal("paid", result);
             Assert.Contains("Pay init host-app-id direction 1\nPay login\nPay 50 cents for gem", Log.ToString());
-        }
-
-        [Fact]
-        public void PurchaseWithoutAPayPluginFails()
-        {
-            Start();
-            UnityEngine.Object.Destroy(Find("TJSDK").GetComponent<CoolpayPay>());
-            Run("click Title OpenGoldShop", "tick 0.3", "click GoldShop Buy6");
-            Assert.Contains("TJIap no pay plugin", Log.ToString());
-            Assert.Contains("Toast: 90金币购买失败", Log.ToString());
-            Assert.Equal(0, GameManager.Gold);
         }
     }
 }

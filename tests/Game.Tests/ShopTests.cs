@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GoldShopSellsGoldThroughThePayPlugin()
+        public void GoldShopSellsGoldAndNoAdsThroughThePayPlugin()
         {
             Start("", true);
             Run("click Title OpenGoldShop", "tick 0.3");
@@ -36,6 +36,12 @@ namespace Game.Tests
             Run("click GoldShop Buy6", "tick 0.1");
             Assert.Equal(90, GameManager.Gold);
             Assert.Contains("Toast: 90金币购买成功", Log.ToString());
+
+            Pay.AnswerNextPaid();
+            Run("button RemoveAdBtn", "tick 0.1");
+            Assert.True(GameManager.IsNoAD());
+            Run("click GoldShop Close", "tick 0.3", "click Title OpenGoldShop", "tick 0.3");
+            Assert.True(Find("RemoveAdBtn") == null);
         }
 
         [Fact]
