@@ -11,7 +11,7 @@ namespace DG.Tweening
 
     public delegate void TweenCallback();
 
-    public abstract class Tween
+    public class Tween
     {
         internal object target;
         internal float duration, delay, elapsed;
@@ -52,17 +52,15 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween { }
-
     public static class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();
 
         static DOTween() { Engine.Ticked += Tick; }
 
-        internal static Tweener Add(object target, float duration, Func<Action<float>> begin)
+        internal static Tween Add(object target, float duration, Func<Action<float>> begin)
         {
-            var t = new Tweener { target = target, duration = duration, begin = begin };
+            var t = new Tween { target = target, duration = duration, begin = begin };
             tweens.Add(t);
             return t;
         }
@@ -90,21 +88,21 @@ namespace DG.Tweening
         // Stops the target's tweens without completing them; returns how many were killed.
         public static int DOKill(this Component target) => DOTween.Kill(target);
 
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
             => DOTween.Add(target, duration, () =>
             {
                 float from = target.alpha;
                 return p => target.alpha = from * (1 - p) + endValue * p;
             });
 
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
             => DOTween.Add(target, duration, () =>
             {
                 Vector3 from = target.localScale;
                 return p => target.localScale = from * (1 - p) + endValue * p;
             });
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        public static Tween DOScale(this Transform target, float endValue, float duration)
             => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
     }
 

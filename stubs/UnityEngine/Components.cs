@@ -11,11 +11,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
 
-        public override string name
-        {
-            get => go.name;
-            set => go.name = value;
-        }
+        public override string name => go.name;
 
         public T GetComponent<T>() => go.GetComponent<T>();
     }
@@ -29,7 +25,6 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
     }
 
     public class TextMesh : Component

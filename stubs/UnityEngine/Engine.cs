@@ -132,7 +132,6 @@ namespace UnityEngine
                 c.go.comps.Remove(c);
                 c.destroyed = true;
             }
-            else o.destroyed = true;
         }
 
         static void MarkDestroyed(GameObject go)
@@ -152,8 +151,7 @@ namespace UnityEngine
 
         internal static void AttachTo(GameObject go, Transform parent)
         {
-            if (parent == null) roots.Add(go);
-            else parent.children.Add(go.transform);
+            parent.children.Add(go.transform);
             go.transform.parentT = parent;
         }
 
@@ -201,13 +199,6 @@ namespace UnityEngine
         static object Remap(object v, Dictionary<object, Object> map)
         {
             if (v is Object o && map.TryGetValue(o, out var copy)) return copy;
-            if (v is Array a && (typeof(GameObject).IsAssignableFrom(a.GetType().GetElementType())
-                                 || typeof(Component).IsAssignableFrom(a.GetType().GetElementType())))
-            {
-                var n = (Array)a.Clone();
-                for (int i = 0; i < n.Length; i++) n.SetValue(Remap(n.GetValue(i), map), i);
-                return n;
-            }
             return v;
         }
     }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 
         public override string ToString()
@@ -57,8 +56,5 @@ namespace UnityEngine
 
         // max excluded
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
-
-        // max included
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 }

@@ -11,11 +11,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentT;
-            set => SetParent(value);
-        }
+        public Transform parent => parentT;
 
         // Keeps the world position, as Unity's one-argument SetParent does.
         public void SetParent(Transform p)
@@ -39,7 +35,7 @@ namespace UnityEngine
         }
 
         public int GetSiblingIndex()
-            => parentT != null ? parentT.children.IndexOf(this) : Engine.roots.IndexOf(gameObject);
+            => parentT.children.IndexOf(this);
 
         public Vector3 position
         {

@@ -18,9 +18,7 @@ namespace UnityEngine.UI
 
     public class Button : MonoBehaviour
     {
-        public class ButtonClickedEvent : Events.UnityEvent { }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
         public bool interactable { get; set; } = true;
     }
 
