@@ -121,10 +121,10 @@ public class LevelsConfig : MonoSingleMode<LevelsConfig>
     {
         CurrentLevelIndex = 0;
         GameManager.HasEnterStageBeginLocalPositionFlag = false;
-        GameManager.CurrentSelectLevelIndex = 0;
-        GameManager.SetCurrentSelectLevelIndexPrefs(GameManager.CurrentSelectLevelIndex);
         //ta：通关
         TJSDKBase.Instance.AnalyzeFinishLevel("ChallengeLevel" + GameManager.CurrentSelectLevelIndex.ToString());
+        GameManager.CurrentSelectLevelIndex = 0;
+        GameManager.SetCurrentSelectLevelIndexPrefs(GameManager.CurrentSelectLevelIndex);
         TJSDKBase.Instance.AnalyzeEvent("PassAllChallengeLevel", null);
     }
 

@@ -100,7 +100,8 @@ public class ReviveScene : SceneCtrl
                     GameCtrl.GameInitEvent();
                     SceneManager.instance.CloseScene(SceneManager.SceneName.Revive);
                 });
-                videoPar.cbi.Add(TJ.DevKit.EventType.没有广告, () => { TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试"); });
+                videoPar.cbi.Add(TJ.DevKit.EventType.没有广告, () => { HasWatchAd = false; TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试"); });
+                videoPar.cbi.Add(TJ.DevKit.EventType.关闭, () => { HasWatchAd = false; });
                 videoPar.extraAd = false;
 
                 TJAds.ShowReward(videoPar);

@@ -143,6 +143,7 @@ public class Stage : MonoBehaviour
                 if (id == -2)
                 {
                     Debug.Log("通过了所有的关卡");
+                    return;
                 }
                 if (id == -1)
                 {

@@ -66,7 +66,7 @@ public class TaskManage : MonoBehaviour
 	void OnEnable()
 	{
 		Debug.Log("-TaskManage-cfg:" + TJCfg.adOpen);
-		GetLastTaskTime ();
+		RefreshTask ();
 		for (int i = 0; i < Content.transform.childCount; ++i)
 		{
 			Content.transform.GetChild(i).gameObject.SetActive(false);

@@ -21,6 +21,10 @@ public class UIBalloonSkin : MonoBehaviour,IPointerUpHandler {
 		SkinImg.sprite = SpriteManager. Load(string.Format("Balloon/{0}.png",ID));
 		CheckSkin();
 	}
+	void OnDestroy()
+	{
+		Check -= CheckSkin;
+	}
 	void Update()
 	{
 		// Scale is 1.3 to the power of -|x|, so the item is full size at x 0 and shrinks away from

@@ -16,6 +16,11 @@ public class UIBalloonSkinTitleItem : MonoBehaviour
 		CheckSkin();
 	}
 
+	void OnDestroy()
+	{
+		CheckBalloonSkinTitleItem -= CheckSkin;
+	}
+
 	void CheckSkin()
 	{
 		SkinImg.sprite = SpriteManager.Load(string.Format("Balloon/{0}.png", GameManager.BalloonSkinID));

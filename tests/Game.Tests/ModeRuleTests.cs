@@ -63,6 +63,11 @@ namespace Game.Tests
             Run("tick 10");
             Assert.True(Find("Revive") == null && Find("Title") != null);
 
+            HitAfterStart();
+            foreach (var ad in Find("TJSDK").GetComponents<StandInAdNetwork>()) ad.hasAd = false;
+            Run("button AdReviveBtn", "tick 10.3");
+            Assert.True(Find("Revive") == null && Find("Title") != null);
+
             HitAfterStart("", RuntimePlatform.LinuxPlayer);
             Run("button AdReviveBtn", "tick 0.3");
             Assert.DoesNotContain("shows reward", Log.ToString());

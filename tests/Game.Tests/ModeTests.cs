@@ -42,6 +42,11 @@ namespace Game.Tests
 
             Run("click Title LevelModeBtnClick", "tick 0.5");
             Assert.True(Find("Level2Open") != null);
+
+            GameManager.SetUnlockLevel(45);
+            Get<LevelItemClick>("Level45").LevelItemIndex = 45;
+            Run("click Level45 OnLevelItemClick", "tick 0.5", "click GameWorld GameStart", "tick 20");
+            Assert.DoesNotContain("Exception", Log.ToString());
         }
 
         [Fact]

@@ -273,6 +273,11 @@ namespace Game.Tests
             TaskManage.ShowPanelIndex = 0;
             Run("click Title EnterTaskPanel", "tick 0.1");
             Assert.True(Find("Task0Ad") != null && Find("Task0HasGet") == null);
+
+            Run("button Task0Ad", "button CloseTaskBtn");
+            PlayerPrefs.SetString("TaskLastTaskTime", DateTime.Now.AddDays(-1).Ticks.ToString());
+            Run("click Title EnterTaskPanel", "tick 0.1");
+            Assert.False(PlayTask.CheckTaskHasComplete(0));
         }
     }
 }
