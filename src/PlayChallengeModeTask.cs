@@ -12,8 +12,7 @@ public class PlayChallengeModeTask
     {
         get
         {
-            var oil = PlayerPrefs.GetInt("PlayChallengeModeCount", 0);
-            return oil;
+            return PlayerPrefs.GetInt("PlayChallengeModeCount", 0);
         }
         set
         {
@@ -28,8 +27,7 @@ public class PlayChallengeModeTask
     {
         get
         {
-            var oil = PlayerPrefs.GetInt("HasCompletePlayChallengeModeOnce", 0);
-            return oil == 1 ? true : false;
+            return PlayerPrefs.GetInt("HasCompletePlayChallengeModeOnce", 0) == 1;
         }
         set
         {
@@ -48,8 +46,7 @@ public class PlayChallengeModeTask
     {
         get
         {
-            var oil = PlayerPrefs.GetInt("HasCompletePlayChallengeModeTwice", 0);
-            return oil == 1 ? true : false;
+            return PlayerPrefs.GetInt("HasCompletePlayChallengeModeTwice", 0) == 1;
         }
         set
         {
@@ -68,8 +65,7 @@ public class PlayChallengeModeTask
     {
         get
         {
-            var oil = PlayerPrefs.GetInt("HasCompletePlayChallengeModeThreeTime", 0);
-            return oil == 1 ? true : false;
+            return PlayerPrefs.GetInt("HasCompletePlayChallengeModeThreeTime", 0) == 1;
         }
         set
         {

@@ -60,11 +60,9 @@ public class RiseProgressControler : MonoSingleMode<RiseProgressControler>
             transform.Translate(Vector3.up * GameCtrl.RiseSpeed * Time.deltaTime);
 
             //本地坐标
-            float Y = transform.localPosition.y - RiseProgressBeginPosition.y;
-
             // Translate defaults to Space.Self. For example, begin Y 0 and local Y 30 give
             // progress 30.
-            GameManager.LevelProgress = Y;
+            GameManager.LevelProgress = transform.localPosition.y - RiseProgressBeginPosition.y;
         }
     }
 }

@@ -25,7 +25,7 @@ public class Stage : MonoBehaviour
             }
             
             StageNum.transform.SetParent(BG.transform);
-            BG.color = new Color32((byte)Random.Range(92, 225), (byte)Random.Range(92, 225), (byte)Random.Range(92, 225), (byte)255);
+            BG.color = new Color32((byte)Random.Range(92, 225), (byte)Random.Range(92, 225), (byte)Random.Range(92, 225), 255);
         }
         else
         {
@@ -107,8 +107,7 @@ public class Stage : MonoBehaviour
                     return;
                 }
                 Debug.Log("处在挑战模式");
-                int id = 0;
-                id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
+                int id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
                 if (id == -3 && GameCtrl.instance.GetRiseSpeed() > 0f)
                 {
                    GameCtrl.instance.StopGameSpeed();
@@ -138,8 +137,7 @@ public class Stage : MonoBehaviour
             //关卡模式
             if (GameManager.CurrentGameMode == GameManager.LevelModeEnum.LevelMode)
             {
-                int id = 0;
-                id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
+                int id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
                 if (id == -2)
                 {
                     Debug.Log("通过了所有的关卡");
@@ -158,8 +156,7 @@ public class Stage : MonoBehaviour
             //疯狂模式
             if (GameManager.CurrentGameMode == GameManager.LevelModeEnum.CrzayMode)
             {
-                int id = 0;
-                id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
+                int id = MonoSingleMode<LevelsConfig>.mInstance.GetLevel(GameManager.CurrentSelectLevelIndex);
                 if (id == -1)
                 {
                     Debug.Log("过关了");

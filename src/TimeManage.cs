@@ -48,8 +48,7 @@ public class TimeManage : MonoBehaviour
 	/// <returns></returns>
 	public static bool CheckTitleReceiveEnable()
 	{
-		string date = GetDate();
-		if (date != lastTitleReceiveDay)
+		if (GetDate() != lastTitleReceiveDay)
 		{
 			Debug.Log("lastTitleReceiveDay" + lastTitleReceiveDay);
 			return true;
@@ -121,8 +120,7 @@ public class TimeManage : MonoBehaviour
 	/// <returns></returns>
 	public static bool CheckReceiveEnable()
 	{
-		string date = GetDate();
-		if (date != lastReceiveDay)
+		if (GetDate() != lastReceiveDay)
 		{
 			return true;
 		}
