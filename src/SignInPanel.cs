@@ -273,7 +273,7 @@ public class SignInPanel : MonoBehaviour
         lastSignTime = DateTime.Now.Ticks;
         PlayerPrefs.SetString("lastSignTime", lastSignTime.ToString());
         PlayerPrefs.SetInt("SignDay", SignDay);
-        PlayTask.DoingTask(4);
+        PlayTask.DoingTask((int)PlayTask.TaskEnum.SignIn);
     }
 
     private void AddCoin(int coinCount)

@@ -60,7 +60,7 @@ public class SkinShopScene : SceneCtrl {
                 PlayerPrefs.SetInt("BalloonSkin" + _id, 0);
                 GameManager.BalloonSkinID = _id;
                 UIBalloonSkin.Check();
-                PlayTask.DoingTask(9);
+                PlayTask.DoingTask((int)PlayTask.TaskEnum.UnLockSkinOnce);
                 try{
                 if(UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem != null){
                    UIBalloonSkinTitleItem.CheckBalloonSkinTitleItem();

@@ -248,7 +248,7 @@ public class TitleScene : SceneCtrl
     public void OpenSkinShop()
     {
         SceneManager.instance.OpenScene(SceneManager.SceneName.SkinShop);
-        PlayTask.DoingTask(8);
+        PlayTask.DoingTask((int)PlayTask.TaskEnum.EnterSkinShop);
         PushIconPanel.Instance.PushIconClose();
         WXMiniDemo.Instance.HideIcon();
     }
@@ -336,7 +336,7 @@ public class TitleScene : SceneCtrl
         SceneManager.instance.ChangeTo(SceneManager.SceneName.Game);
         GameManager.HasEnterStageBeginLocalPositionFlag = true;
         GameManager.FirstEnterChallengeLevelFlag = true;
-        PlayTask.DoingTask(5);
+        PlayTask.DoingTask((int)PlayTask.TaskEnum.PlayChallengeModeCountOnce);
         TJSDKBase.Instance.AnalyzeEvent("challenge_pattern");
         TJSDKBase.Instance.AnalyzeStartLevel("ChallengeLevel"+GameManager.CurrentSelectLevelIndex);
     }
