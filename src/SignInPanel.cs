@@ -160,7 +160,7 @@ public class SignInPanel : MonoBehaviour
                 param.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                 {
                     Debug.Log("没有广告");
-                    //新增：无广告Toast提示
+                    //无广告Toast提示
                     TJSDKBase.Instance.ShowToast("暂无广告");
                 });
                 TJAds.ShowReward(param);
